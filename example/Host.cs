@@ -22,6 +22,7 @@ namespace Example
 			Engine.Configure(platform, dataDir);
 			Engine.SceneBuilder = Scenes.Build;
 			RigidFaceTrackingBridge.SetFace(null);
+			Scenes.RegisterAssets();
 			Engine.LoadScene("FirstLoading");
 		}
 

@@ -19,7 +19,7 @@ public class MallMain : ScreenBase {
 	public UILabel lbTips;
 	public void onClickGotoWeb(){
 	}
-	private string strURL = "http://www.shopconfig.example/config/demoxml-1.xml";
+	public string strURL = "http://www.shopconfig.example/config/demoxml-1.xml";
 	public override void _Start()
 	{
 		base._Start ();

@@ -14,12 +14,18 @@ namespace Game.Tests
 	/// </summary>
 	public sealed class App : IDisposable
 	{
+		/// <summary>
+		/// Where the shop page looks unless a test serves it: nothing listens there.
+		/// </summary>
+		public const string NoShop = "http://127.0.0.1:9/shop.xml";
+
 		public readonly string Data;
 		public readonly StringWriter Log = new StringWriter();
 		public Host Host;
 
 		public App(RuntimePlatform platform = RuntimePlatform.Android, string data = null)
 		{
+			Environment.SetEnvironmentVariable("SHOP_URL", NoShop);
 			Data = data ?? Directory.CreateTempSubdirectory("app-test").FullName;
 			Host = new Host(Log, platform, Data);
 		}
