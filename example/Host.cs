@@ -121,12 +121,24 @@ namespace Example
 		/// </summary>
 		private static GameObject _Find(string name, bool activeOnly)
 		{
-			GameObject found = Engine.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+			GameObject found = Engine.LiveObjects().FirstOrDefault(go => _Named(go, name) && go.activeInHierarchy);
 			if (found == null && !activeOnly)
-				found = Engine.LiveObjects().FirstOrDefault(go => go.name == name);
+				found = Engine.LiveObjects().FirstOrDefault(go => _Named(go, name));
 			if (found == null)
 				throw new ArgumentException("No " + (activeOnly ? "active " : string.Empty) + "object named " + name);
 			return found;
+		}
+
+		/// <summary>
+		/// NAME, or PARENT/NAME for one of several objects of the same name.
+		/// </summary>
+		private static bool _Named(GameObject go, string name)
+		{
+			int slash = name.LastIndexOf('/');
+			if (slash < 0)
+				return go.name == name;
+			Transform parent = go.transform.parent;
+			return go.name == name.Substring(slash + 1) && parent != null && _Named(parent.gameObject, name.Substring(0, slash));
 		}
 
 		/// <summary>
