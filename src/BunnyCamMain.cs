@@ -513,7 +513,7 @@ public class BunnyCamMain : ScreenBase
         yield return new WaitForSeconds(0.2f);
 
         string savepath = Application.streamingAssetsPath + "/Screenshot.png";
-        Application.CaptureScreenshot(this.name);
+        Application.CaptureScreenshot(savepath);
         yield return new WaitForSeconds(0.2f);
         _HideBars(true);
         WWW www = new WWW("file:///" + savepath);
