@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Vuforia;
 using Xunit;
@@ -13,6 +14,29 @@ namespace Game.Tests
 			Scan.set(Scan.Scene.HomePage_Main, next);
 			Application.LoadLevel("Scan");
 			return app.Run("wait 0.1");
+		}
+
+		[Fact]
+		public void ALockedRabbitIsUnlockedByAScanAndBackRestoresThePreviousChoice()
+		{
+			typeof(BunnyCamMain).GetField("s_selected", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+			using (App app = App.Home().Run("tap BtnBunnyCam", "wait 0.2", "tap BtnRabbit3", "tap BtnToScan", "wait 0.1"))
+			{
+				Assert.Equal("Scan", app.Scene);
+				app.Run("target ImageTarget1 TRACKED", "wait 0.1");
+				Assert.Equal("BunnyCam_Main", app.Scene);
+				Assert.False(app.Find("BtnRabbit3").transform.FindChild("Lock").gameObject.activeSelf);
+				Assert.Equal(1 | 1 << 3, app.BaseValue("rabbit_unlock"));
+				Assert.Equal(DataBaseHandler.Instance().GetContent(21), app.Find("MsgBoxAutoDisappear").GetComponentInChildren<UILabel>().text);
+				app.Run("wait 2");
+				Assert.False(app.Find("MsgBoxAutoDisappear").activeSelf);
+
+				app.Run("tap BtnRabbit5", "tap BtnToScan", "wait 0.1", "tap BtnBack", "wait 0.1", "face 0 0 300 0 0 0", "wait 0.1");
+				Assert.Equal("BunnyCam_Main", app.Scene);
+				Assert.True(app.Find("Rabbit3").activeSelf);
+				Assert.False(app.Find("Rabbit5").activeSelf);
+				Assert.Equal(1 | 1 << 3, app.BaseValue("rabbit_unlock"));
+			}
 		}
 
 		[Fact]
