@@ -112,8 +112,6 @@ namespace UnityEngine
 		/// <summary>A click for the GUI of the next frame, in GUI coordinates (origin top left).</summary>
 		public static void ClickGui(Vector2 point) { s_guiClick = point; }
 
-		public static void SetDeviceOrientation(DeviceOrientation orientation) { Input.deviceOrientation = orientation; }
-
 		public static void SetAnimatorState(Animator animator, string state) { animator.m_stateName = state; }
 
 		public static IEnumerable<string> RunningCoroutines()
