@@ -415,14 +415,14 @@ public class CalendarDatePopup : ScreenBase
 			{
 				if (beforePeriod == null)
 					beforePeriod = kvp.Value;
-				else if (beforePeriod != null && beforePeriod.begin_date > kvp.Key)
+				else if (beforePeriod != null && beforePeriod.begin_date < kvp.Key)
 					beforePeriod = kvp.Value;
 			}
 			else if (kvp.Value.begin_date > date)
 			{
 				if (afterPeriod == null)
 					afterPeriod = kvp.Value;
-				else if (afterPeriod != null && afterPeriod.begin_date < kvp.Key)
+				else if (afterPeriod != null && afterPeriod.begin_date > kvp.Key)
 					afterPeriod = kvp.Value;
 			}
 		}
