@@ -7,9 +7,9 @@ using System.Text;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
 	public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Application
 	{
@@ -47,7 +47,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return 1f / 30f; } }
-		public static float time { get { return (float)Engine.s_time; } }
 	}
 
 	public static class Screen
@@ -112,13 +111,11 @@ namespace UnityEngine
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		private byte[] m_bytes;
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			try
 			{
 				if (url.StartsWith("file://"))

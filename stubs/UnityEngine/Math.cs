@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return string.Format("({0:0.##}, {1:0.##})", x, y); }
 	}
 
 	public struct Vector3
@@ -90,7 +89,6 @@ namespace UnityEngine
 
 		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public override string ToString() { return string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a); }
 	}
 
 	public struct Rect

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !_IsNull(o); }
 		public override bool Equals(object o) { return o is Object other ? this == other : o == null && _IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
@@ -46,8 +45,6 @@ namespace UnityEngine
 		private readonly Transform m_transform;
 
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
