@@ -53,15 +53,8 @@ namespace Example
 			main.scanPannel = Obj("ScanPannel", ui, false);
 			main.btnToScan = Obj("BtnToScan", main.scanPannel);
 			main.BtnCloseScan = Obj("BtnCloseScan", main.scanPannel);
-			MessageBox[] boxes = new MessageBox[2];
-			for (int i = 0; i < boxes.Length; i++)
-			{
-				boxes[i] = Add<MessageBox>(i == 0 ? "MsgBoxNormal" : "MsgBoxAutoDisappear", ui, false);
-				boxes[i].label = Label("MsgLabel", boxes[i].gameObject);
-				boxes[i].btnOK = Obj("BtnOK", boxes[i].gameObject);
-			}
-			main.msgBoxNormal = boxes[0];
-			main.msgBoxAutoDisappear = boxes[1];
+			main.msgBoxNormal = MsgBox("MsgBoxNormal", ui);
+			main.msgBoxAutoDisappear = MsgBox("MsgBoxAutoDisappear", ui);
 			Set(main, "LightScreenEffect", Obj("LightScreenEffect", ui, false));
 
 			Camera effectCamera = Add<Camera>("EffectCamera");

@@ -63,9 +63,7 @@ namespace Example
 				Obj(name, background);
 			for (int i = 0; i < 11; i++)
 				Add<UISprite>("BtnMood" + i, background);
-			popup.messageBox = Add<MessageBox>("MessageBox", popup.gameObject, false);
-			popup.messageBox.label = Label("Label", popup.messageBox.gameObject);
-			popup.messageBox.btnOK = Obj("BtnOK", popup.messageBox.gameObject);
+			popup.messageBox = MsgBox("MessageBox", popup.gameObject);
 			return popup;
 		}
 

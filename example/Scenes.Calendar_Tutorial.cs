@@ -9,9 +9,7 @@ namespace Example
 			CalendarTutorial main = Add<CalendarTutorial>("CalendarTutorial");
 			GameObject root = main.gameObject;
 
-			main.messageBox = Add<MessageBox>("MessageBox", root, false);
-			main.messageBox.label = Label("Label", main.messageBox.gameObject);
-			main.messageBox.btnOK = Obj("BtnOK", main.messageBox.gameObject);
+			main.messageBox = MsgBox("MessageBox", root);
 
 			main.dateSelecter = Add<DateSelecter>("DateSelecter", root, false);
 			GameObject background = Obj("Background", main.dateSelecter.gameObject);
