@@ -393,8 +393,8 @@ public class CalendarChartContent : MonoBehaviour
 
     private Vector2 _GetPosByTemperature(int row, float temperature)
     {
-        // Each row is 0.1 ℃: 38.1 ℃ maps to row 0 and 36.7 to row 14. Values outside 35.6 to 38.1
-        // give an index out of the 26 rows and throw.
+        // Each row is 0.1 ℃: 38.1 ℃ maps to row 0 and 36.7 to row 14. The popup stores 35.6 to 37.9,
+        // all within the 26 rows.
         temperature *= 10;
         return m_points[row, 381 - (int)temperature];
     }

@@ -36,7 +36,7 @@ public class CalendarDatePopup : ScreenBase
 	/// <summary>
 	/// Clamp bounds, indexed in pairs: [0],[1] for weight and [2],[3] for temperature.
 	/// </summary>
-	private float[] m_max = new float[] { 32.0f, 78.0f, 35.1f, 37.9f }; // 最小weight, 最大weight, 最小temperature, 最大temperature
+	private float[] m_max = new float[] { 32.0f, 78.0f, 35.6f, 37.9f }; // 最小weight, 最大weight, 最小temperature, 最大temperature
 	private Database.BodyInfo m_oldInfo = new Database.BodyInfo();
 	private Database.BodyInfo m_newInfo = new Database.BodyInfo();
 
@@ -512,9 +512,8 @@ public class CalendarDatePopup : ScreenBase
 				}
 				else // no later period, create a new one
 				{
-					// With no later period, the stored average_period is used as the length, so it
-					// has to be in seconds.
-					DataBaseHandler.Instance().UpdatePeriodInfo(date, date + DataBaseHandler.Instance().GetBaseInfo("average_period").value);
+					// With no later period, the new one lasts the stored average_duration, in seconds.
+					DataBaseHandler.Instance().UpdatePeriodInfo(date, date + DataBaseHandler.Instance().GetBaseInfo("average_duration").value);
 				}
 			}
 		}

@@ -76,7 +76,7 @@ namespace Game.Tests
 				app.Run("tap BtnStop", "tap BtnConfirm");
 				Assert.False(app.Find("DatePopup").activeSelf);
 				Database.BodyInfo body = DataBaseHandler.Instance().GetBodyInfo(_S(T));
-				Assert.Equal("78/35.1/4/0", body.weight + "/" + body.temperature + "/" + body.mood + "/" + body.flowrate);
+				Assert.Equal("78/35.6/4/0", body.weight + "/" + body.temperature + "/" + body.mood + "/" + body.flowrate);
 				Assert.Equal(0, _Days(DataBaseHandler.Instance().PeriodInfoMap[_S(T.AddDays(-5))].end_date));
 				Assert.Equal(5 * 86400 + "/" + 30 * 86400, app.BaseValue("average_duration") + "/" + app.BaseValue("average_period"));
 				Assert.Equal("pink Tips rabbit5", _Marks(app, T));
@@ -87,6 +87,17 @@ namespace Game.Tests
 				app.Run("tap BtnClose");
 				body = DataBaseHandler.Instance().GetBodyInfo(_S(T));
 				Assert.Equal("78/0", body.weight + "/" + body.flowrate);
+			}
+		}
+
+		[Fact]
+		public void ABeginAfterTheLastPeriodLastsTheAverageDuration()
+		{
+			using (App app = _Open(null, -23, -18))
+			{
+				app.Run("tap " + _Name(T), "tap BtnBegin", "tap BtnConfirm");
+				Assert.Equal(4, _Days(DataBaseHandler.Instance().PeriodInfoMap[_S(T)].end_date));
+				Assert.Equal(4 * 86400 + "/" + 23 * 86400, app.BaseValue("average_duration") + "/" + app.BaseValue("average_period"));
 			}
 		}
 
@@ -188,6 +199,18 @@ namespace Game.Tests
 				app.Run("tap BtnBack_Chart", "wait 0.5");
 				Assert.Equal(-1920f, app.Find("ChartPanel").transform.localPosition.y);
 				Assert.True(app.Find("MainPanel").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void ChartDrawsTheLowestTemperatureThatThePopupStores()
+		{
+			using (App app = _Open(null, 0, 4))
+			{
+				app.Run("tap " + _Name(T), "type Input_Temperature 35.2", "tap BtnConfirm", "tap " + _Name(T), "tap BtnChart", "wait 0.5");
+				GameObject content = GameObject.FindGameObjectsWithTag("CalendarChartContent")[0];
+				UISprite panel = content.GetComponent<UISprite>();
+				Assert.Equal(panel.height / 2f - panel.height / 26f * 25, _Children(content, "CalendarChartPoint")[T.Day - 1].localPosition.y);
 			}
 		}
 
