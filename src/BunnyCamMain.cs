@@ -201,7 +201,7 @@ public class BunnyCamMain : ScreenBase
 		m_tipsBar.SetActive(true);
 		if(faceTracking.IsDetected)
 		{
-			m_rabbitList[s_oldSelected].rabbit.SetActive(false);
+			m_rabbitList[s_oldSelected].rabbit.SetActive(true);
 		}
 		scanPannel.SetActive(false);
 	}

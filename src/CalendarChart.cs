@@ -71,9 +71,9 @@ public class CalendarChart : ScreenBase
                 else
                 {
                     float distance = Input.mousePosition.x - m_lastPos.x;
-                    // Drag delta is scaled by frame time and a fixed gain, so the scroll rate
-                    // follows finger speed.
-                    _Scroll(distance * Time.deltaTime * 20f);
+                    // The finger's move in screen pixels is turned into UI units, so the panels
+                    // follow the finger.
+                    _Scroll(distance * m_rootSize.x / Screen.width);
                 }
                 m_lastPos = Input.mousePosition;
             }

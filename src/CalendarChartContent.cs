@@ -128,8 +128,7 @@ public class CalendarChartContent : MonoBehaviour
         m_date.month = month;
         m_date.year = year;
         m_date.daysInMonth = m_daysInMonths[month - 1];
-        // Leap years are taken as every fourth year only.
-        if (year % 4 == 0 && month == 2)
+        if (System.DateTime.IsLeapYear(year) && month == 2)
             ++m_date.daysInMonth;
         m_lines = m_date.daysInMonth;
         UISprite sprite = gameObject.GetComponent<UISprite>();

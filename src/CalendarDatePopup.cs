@@ -432,11 +432,13 @@ public class CalendarDatePopup : ScreenBase
 			Database.PeriodInfo periodInfo = DataBaseHandler.Instance().GetPeriodInfo(date);
 			if (periodInfo != null)
 			{
-				DataBaseHandler.Instance().DeletePeriodInfo(periodInfo.begin_date);
 				// Removing the begin mark moves the start one day later, e.g. a 5-day span becomes
 				// 4 days; this is refused when the span is 2 days or less.
 				if (periodInfo.end_date - periodInfo.begin_date > limit_min)
+				{
+					DataBaseHandler.Instance().DeletePeriodInfo(periodInfo.begin_date);
 					DataBaseHandler.Instance().UpdatePeriodInfo(periodInfo.begin_date + 86400, periodInfo.end_date);
+				}
 				else
 				{
 					_MessageBox(CalendarMsg.DAY_LIMIT);

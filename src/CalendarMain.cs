@@ -69,9 +69,8 @@ public class CalendarMain : ScreenBase {
 			}
 			else
 			{
-				// Finger movement is scaled down by frame time, giving the scroll speed per frame
-				// in screen widths.
-				float distance = (Input.mousePosition.x - m_lastPos.x) * 0.05f * Time.deltaTime;
+				// Finger movement in screen widths, so the calendars follow the finger.
+				float distance = (Input.mousePosition.x - m_lastPos.x) / Screen.width;
 				_Scroll(distance);
 			}
 			m_lastPos = Input.mousePosition;

@@ -119,8 +119,7 @@ public class CalendarObject : MonoBehaviour {
 		m_date.monthStartSquare = (int)datetime.DayOfWeek;
 		m_date.daysInMonth = m_daysInMonths[m_date.month-1];
 		
-		// Leap test is only divisible-by-4, so 1900 and 2100 get 29 days in February.
-		if (year % 4 == 0 && m_date.month == 2)
+		if (DateTime.IsLeapYear(year) && m_date.month == 2)
 		{
 			m_date.daysInMonth++;
 		}
@@ -136,7 +135,7 @@ public class CalendarObject : MonoBehaviour {
 		
 		m_date.prevDaysInMonth = m_daysInMonths[prevMonth-1];
 		
-		if (prevYear % 4 == 0 && prevMonth == 2)
+		if (DateTime.IsLeapYear(prevYear) && prevMonth == 2)
 		{
 			m_date.prevDaysInMonth++;
 		}

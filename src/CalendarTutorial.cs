@@ -127,9 +127,8 @@ public class CalendarTutorial : ScreenBase
 		} 
 		else 
 		{
-			// Across a year boundary the begin month is taken to have 31 days, which holds only
-			// for December.
-			int days = 31 - m_date [0].Day + m_date [1].Day;
+			// Across a year boundary the span is counted in whole days between the two dates.
+			int days = (m_date [1].Date - m_date [0].Date).Days;
 
 			if (days > 14)
             {

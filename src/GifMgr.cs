@@ -104,7 +104,9 @@ public class GifMgr : MonoBehaviour
 		Application.CaptureScreenshot (mFileName, 0);
 		UIRoot.gameObject.SetActive (true);
 		
-		// Restores the initial texts and hides the mask so the sequence can be started again.
+		// Restores the initial texts and numbering and hides the mask so the sequence can be started
+		// again.
+		stanrIndex = 10;
 		lbNumber.text = "5";
 		LbTitle.text = "请保持对准摄像头动作，我们即将定时截取一组屏幕图片";
 		maskPanle.SetActive (false);

@@ -118,17 +118,17 @@ public class MallMain : ScreenBase {
 			DataBaseHandler.Instance().UpdateShopInfo("gotolink", str_gotolink);
 			dbGotoLink=str_gotolink;
 		}
-		// Cache files are named by the URL string's hash code, matching LoadLocalImage and
-		// DownloadImage.
-		string loadPath =strPath + str_imgurl.GetHashCode();
+		// The stored URL is used, so a reply without one keeps the cached image. Cache files are
+		// named by the URL string's hash code, matching LoadLocalImage and DownloadImage.
+		string loadPath =strPath + dbImgUrl.GetHashCode();
 		bool loadFailed =true;
 		if(System.IO.File.Exists(loadPath)){
-			bool loadSuccess = LoadLocalImage(str_imgurl,ShoppingCart);
+			bool loadSuccess = LoadLocalImage(dbImgUrl,ShoppingCart);
 			loadFailed = ! loadSuccess;
 		}
 		// A missing or unreadable cache file triggers a fresh download.
 		if(loadFailed){
-			StartCoroutine(DownloadImage(str_imgurl,ShoppingCart));
+			StartCoroutine(DownloadImage(dbImgUrl,ShoppingCart));
 		}
 	}
 	private IEnumerator DownloadImage(string url, UITexture texture) {
@@ -151,8 +151,8 @@ public class MallMain : ScreenBase {
 
 	}
 	/// <summary>
-	/// Loads the cached file for a URL into the texture; returns false when the file is missing or
-	/// reading it throws.
+	/// Loads the cached file for a URL into the texture; returns false when the file is missing,
+	/// reading it throws or it holds no image.
 	/// </summary>
 	private bool LoadLocalImage(string url, UITexture texture){
 		bool result = false;
@@ -168,9 +168,11 @@ public class MallMain : ScreenBase {
 				// The starting size does not matter, because LoadImage resizes the texture to the
 				// decoded image.
 				Texture2D newImage = new Texture2D((int)Screen.width, (int)Screen.height-50);
-				newImage.LoadImage(imageBytes);
+				bool decoded = newImage.LoadImage(imageBytes);
 				fileStream.Close();  
 				fileStream.Dispose();  
+				if (!decoded)
+					return false;
 				texture.mainTexture = newImage as Texture;
 				ShoppingCart.gameObject.SetActive(true);
 				maskObj.SetActive(false);

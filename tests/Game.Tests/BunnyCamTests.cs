@@ -251,6 +251,8 @@ namespace Game.Tests
 				Assert.Equal("5", app.Get<UILabel>("LbNumber").text);
 				Assert.False(_Active(app, "GifMask"));
 				Assert.True(_Active(app, "UI Root"));
+				app.Run("tap BtnGif", "wait 8");
+				Assert.Equal(6, Directory.GetFiles(app.Data + "/ScreenShot").Length);
 			}
 		}
 	}

@@ -24,9 +24,9 @@ namespace Game.Tests
 				int[] days = { -1, 0, 3, 4, 7, 8, 13, 17, 18, 27, 31, 32 };
 				Assert.Equal(expected, days.Select(d => _Marks(app, T.AddDays(d))));
 
-				app.Run("drag -400", "wait 1");
+				app.Run("drag -600", "wait 1");
 				Assert.Equal(T.AddMonths(1).Month + "/" + T.AddMonths(1).Year, _TopBar(app));
-				app.Run("drag 400", "wait 1", "drag 400", "wait 1");
+				app.Run("drag 600", "wait 1", "drag 600", "wait 1");
 				Assert.Equal(T.AddMonths(-1).Month + "/" + T.AddMonths(-1).Year, _TopBar(app));
 
 				app.Run("tap BtnBack");
@@ -126,7 +126,7 @@ namespace Game.Tests
 				db.UpdatePeriodInfo(_S(date(0, 1)), _S(date(0, 5)));
 				db.UpdatePeriodInfo(_S(date(1, 1)), _S(date(1, 5)));
 				Application.LoadLevel("Calendar_Main");
-				app.Run("wait 0.1", "drag 400", "wait 1", "drag 400", "wait 1", "tap " + _Name(date(month, day)), "tap " + button, "tap BtnConfirm");
+				app.Run("wait 0.1", "drag 600", "wait 1", "drag 600", "wait 1", "tap " + _Name(date(month, day)), "tap " + button, "tap BtnConfirm");
 
 				expected = expected ?? new[] { 0, 1, 0, 5, 1, 1, 1, 5 };
 				int[][] pairs = Enumerable.Range(0, 2).Select(i => new[] { _S(date(expected[i * 4], expected[i * 4 + 1])), _S(date(expected[i * 4 + 2], expected[i * 4 + 3])) }).ToArray();
@@ -135,6 +135,18 @@ namespace Game.Tests
 				Assert.Equal(message != 0, app.Find("DatePopup").activeSelf);
 				MessageBox box = app.Get<MessageBox>("MessageBox");
 				Assert.Equal(message == 0 ? "" : db.GetContent(message), box.Status == MessageBox.Type.Closed ? "" : box.label.text);
+			}
+		}
+
+		[Fact]
+		public void RemovingTheBeginOfATwoDayPeriodIsRefusedAndKeepsThePeriod()
+		{
+			using (App app = _Open(null, -2, 0))
+			{
+				app.Run("tap " + _Name(T.AddDays(-2)), "tap BtnBegin", "tap BtnConfirm");
+				Assert.Equal(DataBaseHandler.Instance().GetContent(CalendarMsg.DAY_LIMIT), app.Get<MessageBox>("MessageBox").label.text);
+				DataBaseHandler.Instance().InIt();
+				Assert.Equal(_S(T), DataBaseHandler.Instance().PeriodInfoMap[_S(T.AddDays(-2))].end_date);
 			}
 		}
 
@@ -193,6 +205,7 @@ namespace Game.Tests
 				Assert.Equal(-month.GetComponent<UISprite>().width / 2f + 50 * (ovulation.Day - 1), marker.localPosition.x);
 
 				app.Run("drag -1500");
+				Assert.Equal(-1500f, contents[0].transform.localPosition.x);
 				Assert.Equal(T.AddMonths(1).Month + "/" + T.AddMonths(1).Year, _ChartBar(app));
 				app.Run("drag 1500", "drag 1500");
 				Assert.Equal(T.AddMonths(-1).Month + "/" + T.AddMonths(-1).Year, _ChartBar(app));
