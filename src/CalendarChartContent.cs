@@ -281,17 +281,17 @@ public class CalendarChartContent : MonoBehaviour
                 {
                     var lastDate = new System.DateTime(m_date.year, m_date.month, m_date.daysInMonth);
                     var bodyInfo = DataBaseHandler.Instance().GetBodyInfo(CommonFunc.DateTimeToInt(lastDate.AddDays(1)));
-                    float tempreature = 36.7f;
+                    float temperature = 36.7f;
                     float weight = 50f;
                     if (bodyInfo != null)
                     {
                         if (bodyInfo.temperature != 0f)
-                            tempreature = bodyInfo.temperature;
+                            temperature = bodyInfo.temperature;
                         if (bodyInfo.weight != 0f)
                             weight = bodyInfo.weight;
                     }
                     nextPoints[0] = new Vector2(m_pinkPoints[i].transform.localPosition.x + m_parentRect.width,
-                        _GetPosByTemperature(0, tempreature).y);
+                        _GetPosByTemperature(0, temperature).y);
                     nextPoints[1] = new Vector2(m_bluePoints[i].transform.localPosition.x + m_parentRect.width,
                         _GetPosByWeight(0, weight).y);
                 }

@@ -360,7 +360,7 @@ public class CalendarDatePopup : ScreenBase
 		DataBaseHandler.Instance().UpdateBodyInfo(CommonFunc.DateTimeToInt(m_dateTime), m_newInfo);
 
 		bool bodyInfoUpdated = (m_oldInfo.temperature != m_newInfo.temperature || m_oldInfo.weight != m_newInfo.weight || m_oldInfo.mood != m_newInfo.mood);
-		bool phisologyUpdated = (m_oldStatus != m_newStatus);
+		bool physiologyUpdated = (m_oldStatus != m_newStatus);
 
 		if (bodyInfoUpdated)
 		{
@@ -375,7 +375,7 @@ public class CalendarDatePopup : ScreenBase
 				}
 			}
 		}
-		if (phisologyUpdated)
+		if (physiologyUpdated)
 		{
 			// On rejection _MessageBox has already reverted the status and redrawn, and the popup
 			// stays open without the callback.

@@ -321,9 +321,9 @@ public class CalendarObject : MonoBehaviour {
 	private void _UpdateUIDate()
 	{
         // Grey tone used for days that belong to the previous or next month.
-        float alpha = 0.72156864f;
+        float grey = 0.72156864f;
         int today = CommonFunc.DateTimeToInt(new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day));
-		Color color = new Color(alpha, alpha, alpha);
+		Color color = new Color(grey, grey, grey);
 		m_redFrame.gameObject.SetActive(false);
 		
 		for (int i=0; i<m_days.Count; ++i)

@@ -114,15 +114,15 @@ public class CalendarTodayTips : ScreenBase
         base._Update();
 
 		// Slide speed in UI units per second.
-		float distance = 5000f;
+		float speed = 5000f;
 
 		switch (m_status)
 		{
             case Status.MoveLeft:
-				_Move(-distance * Time.deltaTime);
+				_Move(-speed * Time.deltaTime);
 				break;
 			case Status.MoveRight:
-				_Move(distance * Time.deltaTime);
+				_Move(speed * Time.deltaTime);
 				break;
     	}
 	}
@@ -131,13 +131,13 @@ public class CalendarTodayTips : ScreenBase
 	private void _Adaptive()
 	{
 		Vector2 rootSize = ScreenAdaptive.GetRootSize();
-		UITexture calendar = GetComponent<UITexture>();
-        calendar.width = ((int)rootSize.x);
-        calendar.height = (int)rootSize.y;
+		UITexture texture = GetComponent<UITexture>();
+        texture.width = ((int)rootSize.x);
+        texture.height = (int)rootSize.y;
 
-        Vector3 postion = transform.localPosition;
-        postion.x = rootSize.x;
-        transform.localPosition = postion;
+        Vector3 position = transform.localPosition;
+        position.x = rootSize.x;
+        transform.localPosition = position;
 	}
 	
 	private void _Move(float distance)

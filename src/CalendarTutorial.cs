@@ -14,7 +14,7 @@ public class CalendarTutorial : ScreenBase
 	public MessageBox messageBox;
 	public DateSelecter dateSelecter;
 	public GameObject[] Tutorial;
-	private int ListNum = 0;
+	private int m_tutorialPage = 0;
 
 	public override void _Start()
 	{
@@ -158,11 +158,11 @@ public class CalendarTutorial : ScreenBase
 	/// </summary>
 	public void ClickTutorial()
 	{
-		if (ListNum < 3) 
+		if (m_tutorialPage < 3) 
 		{
-			Tutorial[ListNum].SetActive(false);
-			Tutorial[ListNum+1].SetActive(true);
-			ListNum++;
+			Tutorial[m_tutorialPage].SetActive(false);
+			Tutorial[m_tutorialPage+1].SetActive(true);
+			m_tutorialPage++;
 		}
 		else
 			Application.LoadLevel("Calendar_Main");

@@ -102,10 +102,10 @@ public class CheatButtonPanel
 		rect.y += rect.height;
 
 		if (isShowing) {
-			foreach (Item eachOverride in itemList) {
-				rect.height = myStyle.CalcSize(new GUIContent(eachOverride.name)).y + extraSpacing;
-				if (GUI.Button(rect, eachOverride.name, myStyle)) {
-					eachOverride.DoCallbacks();
+			foreach (Item eachItem in itemList) {
+				rect.height = myStyle.CalcSize(new GUIContent(eachItem.name)).y + extraSpacing;
+				if (GUI.Button(rect, eachItem.name, myStyle)) {
+					eachItem.DoCallbacks();
 				}
 
 				rect.y += rect.height;

@@ -82,14 +82,14 @@ public class DateSelecter : MonoBehaviour {
 	{
 		// Content entries 100 to 102 are the separators placed after year, month and day in the
 		// title.
-		string chinese = " " + DataBaseHandler.Instance().GetContent(100) + " ";
-		string chinese2 = " " + DataBaseHandler.Instance().GetContent(101) + " ";
-		string chinese3 = " " + DataBaseHandler.Instance().GetContent(102);
+		string yearUnit = " " + DataBaseHandler.Instance().GetContent(100) + " ";
+		string monthUnit = " " + DataBaseHandler.Instance().GetContent(101) + " ";
+		string dayUnit = " " + DataBaseHandler.Instance().GetContent(102);
 
 		m_dateLabel [0].text = m_dateTime.Year.ToString();
 		m_dateLabel [1].text = m_dateTime.Month.ToString();
 		m_dateLabel [2].text = m_dateTime.Day.ToString();
-		m_title.text = m_dateTime.Year.ToString() + chinese + m_dateTime.Month.ToString() + chinese2 + m_dateTime.Day.ToString() + chinese3;
+		m_title.text = m_dateTime.Year.ToString() + yearUnit + m_dateTime.Month.ToString() + monthUnit + m_dateTime.Day.ToString() + dayUnit;
 	}
 
 	private void _OnPlus(GameObject obj)

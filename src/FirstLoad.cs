@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FirstLoad : MonoBehaviour {
 
-	public static bool IsFristLoad = true;
+	public static bool IsFirstLoad = true;
 	// Use this for initialization
 	void Start () {
 		// Keeps this object alive across scene loads.
@@ -16,7 +16,7 @@ public class FirstLoad : MonoBehaviour {
 	void Update () {
 	}
 
-	public static void ApplicationLanunched(){
-		IsFristLoad = false;
+	public static void ApplicationLaunched(){
+		IsFirstLoad = false;
 	}
 }

@@ -27,8 +27,8 @@ public class FirstLoadingMain : ScreenBase {
 	{
 		if (m_baseInfo != null) {
 			// Bit 0 of the "tutorial" value is set once the user agreement has been accepted.
-			int erd = CommonFunc.BitInInt (m_baseInfo.value, 0);
-			if (erd == 0) {
+			int agreed = CommonFunc.BitInInt (m_baseInfo.value, 0);
+			if (agreed == 0) {
 				StartCoroutine ("_LoadAgreement");
 			} else {
 				StartCoroutine ("_LoadLevel");

@@ -23,7 +23,7 @@ public class GifMgr : MonoBehaviour
 	/// Numbering of the timed shots starts at 10 and rises by one per shot, so files run
 	/// ScreenShot10.jpg to ScreenShot14.jpg.
 	/// </summary>
-	private int stanrIndex = 10;
+	private int shotIndex = 10;
 	void Start ()
 	{
 		maskPanle.SetActive (false);
@@ -58,9 +58,9 @@ public class GifMgr : MonoBehaviour
 		
 		
 		yield return new WaitForEndOfFrame ();
-		mFileName = dirPath + "ScreenShot" + stanrIndex + ".jpg";
+		mFileName = dirPath + "ScreenShot" + shotIndex + ".jpg";
 		Application.CaptureScreenshot (mFileName, 0);
-		stanrIndex++;
+		shotIndex++;
 		LbTitle.text = "即将开始截取下一个";
 		
 		lbNumber.text = "4";
@@ -70,9 +70,9 @@ public class GifMgr : MonoBehaviour
 		
 		yield return 1;
 		yield return new WaitForEndOfFrame ();
-		mFileName = dirPath + "ScreenShot" + stanrIndex + ".jpg";
+		mFileName = dirPath + "ScreenShot" + shotIndex + ".jpg";
 		Application.CaptureScreenshot (mFileName, 0);
-		stanrIndex++;
+		shotIndex++;
 		lbNumber.text = "3";
 		UIRoot.gameObject.SetActive (true);
 		yield return new WaitForSeconds (1.0f);
@@ -80,9 +80,9 @@ public class GifMgr : MonoBehaviour
 		
 		yield return 1;
 		yield return new WaitForEndOfFrame ();
-		mFileName = dirPath + "ScreenShot" + stanrIndex + ".jpg";
+		mFileName = dirPath + "ScreenShot" + shotIndex + ".jpg";
 		Application.CaptureScreenshot (mFileName, 0);
-		stanrIndex++;
+		shotIndex++;
 		lbNumber.text = "2";
 		UIRoot.gameObject.SetActive (true);
 		yield return new WaitForSeconds (1.0f);
@@ -90,9 +90,9 @@ public class GifMgr : MonoBehaviour
 		
 		yield return 1;
 		yield return new WaitForEndOfFrame ();
-		mFileName = dirPath + "ScreenShot" + stanrIndex + ".jpg";
+		mFileName = dirPath + "ScreenShot" + shotIndex + ".jpg";
 		Application.CaptureScreenshot (mFileName, 0);
-		stanrIndex++;
+		shotIndex++;
 		lbNumber.text = "1";
 		UIRoot.gameObject.SetActive (true);
 		yield return new WaitForSeconds (1.0f);
@@ -100,13 +100,13 @@ public class GifMgr : MonoBehaviour
 		
 		yield return 1;
 		yield return new WaitForEndOfFrame ();
-		mFileName = dirPath + "ScreenShot" + stanrIndex + ".jpg";
+		mFileName = dirPath + "ScreenShot" + shotIndex + ".jpg";
 		Application.CaptureScreenshot (mFileName, 0);
 		UIRoot.gameObject.SetActive (true);
 		
 		// Restores the initial texts and numbering and hides the mask so the sequence can be started
 		// again.
-		stanrIndex = 10;
+		shotIndex = 10;
 		lbNumber.text = "5";
 		LbTitle.text = "请保持对准摄像头动作，我们即将定时截取一组屏幕图片";
 		maskPanle.SetActive (false);

@@ -34,7 +34,7 @@ public class HomePageMain : ScreenBase {
 		UIEventListener.Get (GameObject.Find ("BtnBunnyCam")).onClick = _OnBtnBunnyCam;
 		UIEventListener.Get (CloseOrientation).onClick = HideOrientationNotify;
 		BuyButton.onClick.Add(new EventDelegate(()=>{
-			FirstLoad.ApplicationLanunched();
+			FirstLoad.ApplicationLaunched();
 			Application.LoadLevel("Mall_Main");
 		}));
 		// Reads m_baseInfo even though a null result above is only logged.
@@ -51,13 +51,13 @@ public class HomePageMain : ScreenBase {
 
 	private void _OnBtnCalendar(GameObject obj)
 	{
-		FirstLoad.ApplicationLanunched();
+		FirstLoad.ApplicationLaunched();
 		if (m_baseInfo != null) {
 			// Bit 1 marks the calendar tutorial as seen; the tutorial scene opens until it is set.
-			int tallyPad = CommonFunc.BitInInt(m_baseInfo.value, 1);
-			if(tallyPad == 0) {
+			int calendarTutorialSeen = CommonFunc.BitInInt(m_baseInfo.value, 1);
+			if(calendarTutorialSeen == 0) {
 				Application.LoadLevel("Calendar_Tutorial");
-			} else if(tallyPad == 1) {
+			} else if(calendarTutorialSeen == 1) {
 				Application.LoadLevel("Calendar_Main");
 			}
 		}
@@ -66,11 +66,11 @@ public class HomePageMain : ScreenBase {
 	private void _CheckAgreement()
 	{
 		if (m_baseInfo != null) {
-			int erd = CommonFunc.BitInInt (m_baseInfo.value, 0);
-			if (erd == 0) {
+			int agreed = CommonFunc.BitInInt (m_baseInfo.value, 0);
+			if (agreed == 0) {
 				UserAgreement.SetActive(true);
 			} else {
-				if(Application.platform == RuntimePlatform.IPhonePlayer && FirstLoad.IsFristLoad)
+				if(Application.platform == RuntimePlatform.IPhonePlayer && FirstLoad.IsFirstLoad)
 					StartCoroutine(ShowOrientation());
 			}
 		}
@@ -105,12 +105,12 @@ public class HomePageMain : ScreenBase {
 
 	public void CloseInstruction(){
 		Instruction.SetActive (false);
-		if(Application.platform == RuntimePlatform.IPhonePlayer && FirstLoad.IsFristLoad)
+		if(Application.platform == RuntimePlatform.IPhonePlayer && FirstLoad.IsFirstLoad)
 			StartCoroutine(ShowOrientation());
 	}
 	private void _OnBtnBunnyCam(GameObject obj)
 	{
-		FirstLoad.ApplicationLanunched();
+		FirstLoad.ApplicationLaunched();
 		if (m_baseInfo != null) {
 			int tutorial = CommonFunc.BitInInt(m_baseInfo.value, 2);
 				// Bit 2 is set on every visit, whatever it held before.
@@ -124,7 +124,7 @@ public class HomePageMain : ScreenBase {
 	private void _OnBtnGame(GameObject obj)
 	{
 		Application.LoadLevel("Game_Tutorial");
-		FirstLoad.ApplicationLanunched();
+		FirstLoad.ApplicationLaunched();
 	}
 
 	/// <summary>

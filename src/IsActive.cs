@@ -5,7 +5,7 @@ public class IsActive : MonoBehaviour
 	[SerializeField]
 	GameObject Refernce;
 
-    GameObject FacePiovt;
+    GameObject FacePivot;
 
 	[SerializeField]
     GameObject[] FlameCube;
@@ -21,20 +21,20 @@ public class IsActive : MonoBehaviour
         // The first child follows the reference object's active state every frame.
         transform.GetChild(0).gameObject.SetActive(Refernce.activeSelf);
         
-        if (FacePiovt == null)
+        if (FacePivot == null)
         {
             // "Face Pivot" is created by face tracking, so the lookup repeats each frame until the
             // object exists.
-            FacePiovt = GameObject.Find("Face Pivot");
+            FacePivot = GameObject.Find("Face Pivot");
         }
         else
         {
             if (Refernce.activeSelf)
             {
-                transform.parent.localPosition = FacePiovt.transform.localPosition;
+                transform.parent.localPosition = FacePivot.transform.localPosition;
                 // Only the roll (z) follows the pivot. The x and y angles keep their current
                 // values.
-                transform.parent.localEulerAngles = new Vector3(transform.parent.localEulerAngles.x, transform.parent.localEulerAngles.y, FacePiovt.transform.localEulerAngles.z);
+                transform.parent.localEulerAngles = new Vector3(transform.parent.localEulerAngles.x, transform.parent.localEulerAngles.y, FacePivot.transform.localEulerAngles.z);
             }
         }
         

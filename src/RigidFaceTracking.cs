@@ -53,7 +53,7 @@ public class RigidFaceTracking : MonoBehaviour
 
 
     //-------------Reference-------------
-    bool OnFoucs = true;
+    bool m_pluginStarted = true;
 
 
     void Start()
@@ -106,17 +106,17 @@ public class RigidFaceTracking : MonoBehaviour
     public void OnDisablePlugin()
     {
 
-        // OnFoucs is cleared here so that the next Start reuses the existing MeshFilter.
-        OnFoucs = false;
+        // m_pluginStarted is cleared here so that the next Start reuses the existing MeshFilter.
+        m_pluginStarted = false;
         OnDisable();
     }
 
     public void OnStartPlugin()
     {
-        // Start runs while OnFoucs is still false, so PrepareBackgroundPlane reuses the MeshFilter
-        // instead of adding one.
+        // Start runs while m_pluginStarted is still false, so PrepareBackgroundPlane reuses the
+        // MeshFilter instead of adding one.
         Start();
-        OnFoucs = true;
+        m_pluginStarted = true;
     }
 
     //-----------------------
@@ -324,7 +324,7 @@ public class RigidFaceTracking : MonoBehaviour
         // The camera sits at the origin looking along +z toward the plane at z 700.
         Camera.main.transform.position = new Vector3(0, 0, 0);
 
-        if (m_isChanging || !OnFoucs)
+        if (m_isChanging || !m_pluginStarted)
         {
             gameObject.GetComponent<MeshFilter>().mesh = createPlanarMesh();
         }

@@ -30,9 +30,9 @@ public class UserAgreementMain : ScreenBase {
 		{
 			Debug.LogWarning("12");
 			if (m_baseInfo != null) {
-				int erd = CommonFunc.BitInInt (m_baseInfo.value, 0);
+				int agreed = CommonFunc.BitInInt (m_baseInfo.value, 0);
 
-				if (erd != 0) {
+				if (agreed != 0) {
 					LoadHomepage();
 				}
 			}

@@ -70,7 +70,7 @@ namespace Game.Tests
 		[Fact]
 		public void OrientationCoroutineRunsOnTheFirstIPhoneLoadOnly()
 		{
-			FirstLoad.IsFristLoad = true;
+			FirstLoad.IsFirstLoad = true;
 			using (App app = App.Home(RuntimePlatform.IPhonePlayer))
 			{
 				Application.LoadLevel("HomePage_Main");

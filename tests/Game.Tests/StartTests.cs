@@ -30,13 +30,13 @@ namespace Game.Tests
 		[Fact]
 		public void FirstLoadKeepsItsObjectAndIsFirstLoadEndsWhenTheHomePageIsLeft()
 		{
-			FirstLoad.IsFristLoad = true;
+			FirstLoad.IsFirstLoad = true;
 			using (App app = App.Home())
 			{
 				Assert.NotNull(GameObject.Find("FirstLoad"));
-				Assert.True(FirstLoad.IsFristLoad);
+				Assert.True(FirstLoad.IsFirstLoad);
 				app.Run("tap BtnCalendar");
-				Assert.False(FirstLoad.IsFristLoad);
+				Assert.False(FirstLoad.IsFirstLoad);
 			}
 		}
 
