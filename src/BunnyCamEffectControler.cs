@@ -55,10 +55,9 @@ public class BunnyCamEffectControler : MonoBehaviour {
 	/// </summary>
 	public IEnumerator MakeFilter(int idx,MakeFilterOk_cb callback) {
 		m_effectCamera.targetTexture=rt_big;
-		Texture2D ret=null;
 		effects[idx].enabled=true;
 		yield return null;
-		ret=_Screenshot(0);
+		Texture2D ret=_Screenshot(0);
 		effects[idx].enabled=false;
 		callback(ret);
 		Debug.Log("Make filter ok.");
@@ -74,9 +73,7 @@ public class BunnyCamEffectControler : MonoBehaviour {
 		rt_big.height=Mathf.CeilToInt(m_rootSize.y);
 	}
 	private Texture2D _Screenshot(int status) {
-		int w=0,h=0;
-
-		w=(int)m_rootSize.x;h=(int)m_rootSize.y;
+		int w=(int)m_rootSize.x,h=(int)m_rootSize.y;
 		// Any status other than 0 or 1 reads the currently active RenderTexture at root size.
 		switch(status) {
 		case 0: //big screenshot

@@ -158,16 +158,15 @@ public class BunnyCamMain : ScreenBase
 		
 		if(!m_pauseDetected)
 		{
-			bool flag = false;
-			flag = faceTracking.IsDetected;
+			bool detected = faceTracking.IsDetected;
 			
 			// Effects and tips change only on a detection edge, so manual SetActive calls
 			// elsewhere are not overwritten every frame.
-			if(flag != m_detectedStatus)
+			if(detected != m_detectedStatus)
 			{
-				m_rabbitList[s_selected].rabbit.SetActive(flag);
-				m_tipsBar.SetActive(!flag);
-				m_detectedStatus = flag;
+				m_rabbitList[s_selected].rabbit.SetActive(detected);
+				m_tipsBar.SetActive(!detected);
+				m_detectedStatus = detected;
 			}
 
 			if (!faceTracking.IsDetected && UpdateTimer > 10)
@@ -254,10 +253,10 @@ public class BunnyCamMain : ScreenBase
 
 			UIEventListener.Get(rabbitObject).onClick = _OnSelectRabbit;
 
-			RabbitInfo tmp = new RabbitInfo();
-			tmp.lockMark = rabbitObject.transform.FindChild("Lock").gameObject;
+			RabbitInfo info = new RabbitInfo();
+			info.lockMark = rabbitObject.transform.FindChild("Lock").gameObject;
 			
-			m_rabbitList.Add(tmp);
+			m_rabbitList.Add(info);
 		}
 	}
 	
@@ -272,7 +271,7 @@ public class BunnyCamMain : ScreenBase
 		// mark.
 		for(int i=0; i<m_rabbitList.Count; i++)
 		{
-			m_rabbitList[i].isLocked = CommonFunc.BitInInt(m_baseInfo.value, i) == 0 ? true : false;
+			m_rabbitList[i].isLocked = CommonFunc.BitInInt(m_baseInfo.value, i) == 0;
 			m_rabbitList[i].rabbit = rabbits[i];
 			m_rabbitList[i].lockMark.SetActive(m_rabbitList[i].isLocked);
 		}
@@ -286,7 +285,7 @@ public class BunnyCamMain : ScreenBase
 		m_rabbitList[s_selected].isLocked = false;
 		m_rabbitList[s_selected].lockMark.SetActive(false);
 		CommonFunc.SetBitInInt(ref m_baseInfo.value, s_selected, 1);
-		DataBaseHandler.Instance().UpdateBaseInfo("rabbit_unlock", m_baseInfo.value, m_baseInfo.desc);;
+		DataBaseHandler.Instance().UpdateBaseInfo("rabbit_unlock", m_baseInfo.value, m_baseInfo.desc);
 	}
 
 	private void _HideBars(bool flag)
@@ -424,7 +423,7 @@ public class BunnyCamMain : ScreenBase
 		}		
 	
 		m_baseInfo.value = value;
-		DataBaseHandler.Instance().UpdateBaseInfo("rabbit_unlock", m_baseInfo.value, m_baseInfo.desc);;
+		DataBaseHandler.Instance().UpdateBaseInfo("rabbit_unlock", m_baseInfo.value, m_baseInfo.desc);
 	}
 
 	/// <summary>
@@ -524,8 +523,7 @@ public class BunnyCamMain : ScreenBase
 	
 	public void CheckRecEnable()
 	{
-		bool flag = aipai.RecNow.IsEnable();
-		string content = (flag == true)? "Yes, enable" : "No, not Support";
+		string content = aipai.RecNow.IsEnable() ? "Yes, enable" : "No, not Support";
 		
         infomations.text = content;
 	}

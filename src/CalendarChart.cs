@@ -219,7 +219,7 @@ public class CalendarChart : ScreenBase
         {
             // When both left edges are past the centre, the one further right is the panel now
             // under the centre.
-            index = pos0 > pos1 ? (int)0 : (int)1;
+            index = pos0 > pos1 ? 0 : 1;
         }
         else if (pos0 <= 0f)
         {

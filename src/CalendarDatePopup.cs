@@ -75,12 +75,12 @@ public class CalendarDatePopup : ScreenBase
 		UIEventListener.Get(background.Find("BtnClose").gameObject).onClick = _OnClose;
 		UIEventListener.Get(background.Find("BtnConfirm").gameObject).onClick = _OnConfirm;
 		UIEventListener.Get(background.Find("BtnChart").gameObject).onClick = _OnChart;
-		for (int i = 0; i < 5; ++i)
+		for (int i = 0; i < m_flowrateSprites.Length; ++i)
 		{
 			m_flowrateSprites[i] = GameObject.Find("BtnFlowrate" + i.ToString()).GetComponent<UISprite>();
 			UIEventListener.Get(m_flowrateSprites[i].gameObject).onClick = _OnChangeFlowrate;
 		}
-		for (int i = 0; i < 11; ++i)
+		for (int i = 0; i < m_moods.Length; ++i)
 		{
 			GameObject obj = GameObject.Find("BtnMood" + i.ToString());
 			UIEventListener.Get(obj).onClick = _OnSelectMood;
@@ -268,14 +268,13 @@ public class CalendarDatePopup : ScreenBase
 		if (!m_inPeriod)
 			return;
 
-		string str = obj.name.Replace("BtnFlowrate", string.Empty);
-		int num = int.Parse(str);
+		int num = int.Parse(obj.name.Replace("BtnFlowrate", string.Empty));
 
 		// Tapping the drop that is already the top filled one leaves the level unchanged.
 		if (num != m_newInfo.flowrate-1)
 		{
 			m_newInfo.flowrate = num + 1;
-			for (int i = 0; i < 5; ++i)
+			for (int i = 0; i < m_flowrateSprites.Length; ++i)
 			{
 				string btnname = "A.8_Date_Popup_blue_drop_";
 				if (i <= num)
@@ -300,8 +299,7 @@ public class CalendarDatePopup : ScreenBase
 
 	private void _OnSelectMood(GameObject obj)
 	{
-		string str = obj.name.Replace("BtnMood", string.Empty);
-		m_newInfo.mood = int.Parse(str);
+		m_newInfo.mood = int.Parse(obj.name.Replace("BtnMood", string.Empty));
 		if (m_oldSelectMood == -1)
 		{
 			m_moods[m_newInfo.mood].width = (int)m_moodSize.width;

@@ -112,7 +112,6 @@ public class HomePageMain : ScreenBase {
 	{
 		FirstLoad.ApplicationLaunched();
 		if (m_baseInfo != null) {
-			int tutorial = CommonFunc.BitInInt(m_baseInfo.value, 2);
 				// Bit 2 is set on every visit, whatever it held before.
 				_UpdateTutorialStatus(2);
 				Loading.haveExplain = true;

@@ -123,8 +123,7 @@ public class MallMain : ScreenBase {
 		string loadPath =strPath + dbImgUrl.GetHashCode();
 		bool loadFailed =true;
 		if(System.IO.File.Exists(loadPath)){
-			bool loadSuccess = LoadLocalImage(dbImgUrl,ShoppingCart);
-			loadFailed = ! loadSuccess;
+			loadFailed = !LoadLocalImage(dbImgUrl,ShoppingCart);
 		}
 		// A missing or unreadable cache file triggers a fresh download.
 		if(loadFailed){
@@ -140,7 +139,7 @@ public class MallMain : ScreenBase {
 			byte[] pngData = image.EncodeToPNG ();
 			// Saved as PNG under the hashed name, so later visits load it without the network.
 			File.WriteAllBytes (strPath + url.GetHashCode (), pngData);
-			texture.mainTexture = image as Texture;
+			texture.mainTexture = image;
 			ShoppingCart.gameObject.SetActive(true);
 			maskObj.SetActive(false);
 		} else {
@@ -167,13 +166,13 @@ public class MallMain : ScreenBase {
 				fileStream.Seek(0, SeekOrigin.Begin);  
 				// The starting size does not matter, because LoadImage resizes the texture to the
 				// decoded image.
-				Texture2D newImage = new Texture2D((int)Screen.width, (int)Screen.height-50);
+				Texture2D newImage = new Texture2D(Screen.width, Screen.height-50);
 				bool decoded = newImage.LoadImage(imageBytes);
 				fileStream.Close();  
 				fileStream.Dispose();  
 				if (!decoded)
 					return false;
-				texture.mainTexture = newImage as Texture;
+				texture.mainTexture = newImage;
 				ShoppingCart.gameObject.SetActive(true);
 				maskObj.SetActive(false);
 				Debug.Log(" loading local image Success:");

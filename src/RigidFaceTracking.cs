@@ -75,8 +75,8 @@ public class RigidFaceTracking : MonoBehaviour
 
         // The UV texture is half the capture size on each axis. For example, 640x480 gives
         // 320x240.
-        uvTexture = new Texture2D((int)(GetVideoCaptureWidth() / 2), (int)(GetVideoCaptureHeight() / 2), TextureFormat.ARGB32, false);
-        renderer.material.SetTexture("_UVTex", (Texture)uvTexture);
+        uvTexture = new Texture2D(GetVideoCaptureWidth() / 2, GetVideoCaptureHeight() / 2, TextureFormat.ARGB32, false);
+        renderer.material.SetTexture("_UVTex", uvTexture);
         textureId_uv = uvTexture.GetNativeTextureID();
 
         // Rotation codes run 0 to 3. The portrait codes depend on whether the front camera is
@@ -149,10 +149,9 @@ public class RigidFaceTracking : MonoBehaviour
     {
         // Result layout: [0] is the detection code, [1..3] the position, and [4..6] the Euler
         // angles.
-        float[] result = new float[7];
-        result = RigidFaceTrackingBridge.SetGLTextureID_YUV(videoOptions.textureId, textureId_uv);
+        float[] result = RigidFaceTrackingBridge.SetGLTextureID_YUV(videoOptions.textureId, textureId_uv);
 
-        int detected = (int)(result[0]);
+        int detected = (int)result[0];
 
         rigidData.m_position = new Vector3(result[1], result[2], result[3]);
         rigidData.m_euler = new Vector3(result[4], result[5], result[6]);
@@ -330,8 +329,7 @@ public class RigidFaceTracking : MonoBehaviour
         }
         else
         {
-            Mesh mesh = createPlanarMesh();
-            gameObject.AddComponent<MeshFilter>().mesh = mesh;
+            gameObject.AddComponent<MeshFilter>().mesh = createPlanarMesh();
         }
 
         // The aspect is 4:3 by default and 16:9 for mode 2.

@@ -52,7 +52,7 @@ public class Toast : MonoBehaviour
 
     private  IEnumerator DoToast( float time )
     {
-        var tween = gameObject.GetComponent<TweenScale>() as TweenScale;
+        var tween = gameObject.GetComponent<TweenScale>();
 
         tween.from.Set(0,0,0);
         tween.to.Set(1,1,1);
@@ -79,7 +79,7 @@ public class Toast : MonoBehaviour
     {
         gameObject.transform.parent = parent.transform;
 
-        var label = gameObject.GetComponentInChildren<UILabel>() as UILabel;
+        var label = gameObject.GetComponentInChildren<UILabel>();
         label.text = message;
 
         StartCoroutine( "DoToast", time );
