@@ -13,7 +13,7 @@ namespace Example
 		public static int Main(string[] args)
 		{
 			RuntimePlatform platform = RuntimePlatform.Android;
-			string data = Path.Combine(Path.GetTempPath(), "app-data");
+			string data = Application.persistentDataPath;
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				if (args[i] == "--platform")
