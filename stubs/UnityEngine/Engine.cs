@@ -537,13 +537,10 @@ namespace UnityEngine
 		/// <summary>Runs a script message; a method taking one argument gets it. An exception is printed and play goes on.</summary>
 		private static void _Message(MonoBehaviour target, string name, object argument = null)
 		{
-			MethodInfo method = _FindMethod(target.GetType(), name, 0);
-			object[] args = new object[0];
-			if (argument != null && _FindMethod(target.GetType(), name, 1) != null)
-			{
-				method = _FindMethod(target.GetType(), name, 1);
-				args = new[] { argument };
-			}
+			MethodInfo method = argument == null ? null : _FindMethod(target.GetType(), name, 1);
+			object[] args = method == null ? new object[0] : new[] { argument };
+			if (method == null)
+				method = _FindMethod(target.GetType(), name, 0);
 			if (method == null)
 				return;
 			try
