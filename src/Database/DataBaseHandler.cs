@@ -82,7 +82,7 @@ public class DataBaseHandler
 	public void UpdatePeriodInfo(int beginDate, int endDate)
 	{
 		_Execute("INSERT OR REPLACE INTO period_info (begin_date, end_date) VALUES ($p0, $p1)", beginDate, endDate);
-		PeriodInfoMap[beginDate] = GetPeriodInfo(beginDate);
+		PeriodInfoMap[beginDate] = new Database.PeriodInfo { begin_date = beginDate, end_date = endDate };
 	}
 
 	public void DeletePeriodInfo(int beginDate)
